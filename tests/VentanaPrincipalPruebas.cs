@@ -24,7 +24,7 @@ public class VentanaPrincipalPruebas : IDisposable
 		File.Delete(Huella);
 	}
 
-	private static T Control<T>(Form ventana) => ventana.Controls.OfType<T>().Single();
+	private static T Hijo<T>(Form ventana) => ventana.Controls.OfType<T>().Single();
 
 	// Los eventos protegidos de un control, como los dispararía Windows.
 	private static void Disparar(Control control, string evento, EventArgs e) =>
@@ -45,16 +45,16 @@ public class VentanaPrincipalPruebas : IDisposable
 		File.WriteAllText(Archivo, "[SydaVel]\nResolucion=1920x1080\nPantallaCompleta=0\nVolumen=3\n[Otra]\nResolucion=640x480\n");
 		using (var ventana = new VentanaPrincipal())
 		{
-			Assert.Equal("1920x1080", Control<ComboBox>(ventana).SelectedItem);
-			Assert.False(Control<CasillaGotica>(ventana).Checked);
-			Assert.Equal(3, Control<DeslizadorGotico>(ventana).Value);
+			Assert.Equal("1920x1080", Hijo<ComboBox>(ventana).SelectedItem);
+			Assert.False(Hijo<CasillaGotica>(ventana).Checked);
+			Assert.Equal(3, Hijo<DeslizadorGotico>(ventana).Value);
 		}
 		// --vista Otra: una resolución que no está en la lista y las claves que faltan van por defecto.
 		using (var ventana = new VentanaPrincipal("Otra"))
 		{
-			Assert.Equal("1280x720", Control<ComboBox>(ventana).SelectedItem);
-			Assert.True(Control<CasillaGotica>(ventana).Checked);
-			Assert.Equal(7, Control<DeslizadorGotico>(ventana).Value);
+			Assert.Equal("1280x720", Hijo<ComboBox>(ventana).SelectedItem);
+			Assert.True(Hijo<CasillaGotica>(ventana).Checked);
+			Assert.Equal(7, Hijo<DeslizadorGotico>(ventana).Value);
 		}
 	}
 
@@ -67,19 +67,19 @@ public class VentanaPrincipalPruebas : IDisposable
 		File.WriteAllText(Archivo, "[]\nPrograma=" + programa + "\n");
 		using (var ventana = new VentanaPrincipal(""))
 		{
-			Control<ComboBox>(ventana).SelectedItem = "800x600";
-			Control<CasillaGotica>(ventana).Checked = false;
-			Control<DeslizadorGotico>(ventana).Value = 2;
+			Hijo<ComboBox>(ventana).SelectedItem = "800x600";
+			Hijo<CasillaGotica>(ventana).Checked = false;
+			Hijo<DeslizadorGotico>(ventana).Value = 2;
 			// El marco lleva una gema roja en el centro de su borde de arriba.
 			Color gema = Punto(ventana, 256, 36);
 			Assert.True(gema.R > 100 && gema.G < 80, gema.ToString());
-			Assert.True(Punto(Control<BarraGotica>(ventana), 220, 20).R < 100);
+			Assert.True(Punto(Hijo<BarraGotica>(ventana), 220, 20).R < 100);
 
 			((IButtonControl)ventana.AcceptButton).PerformClick();
 
-			Assert.Equal(3, Control<BarraGotica>(ventana).Value);
+			Assert.Equal(3, Hijo<BarraGotica>(ventana).Value);
 			Assert.Contains(programa, ventana.Estado);
-			Color relleno = Punto(Control<BarraGotica>(ventana), 220, 20);
+			Color relleno = Punto(Hijo<BarraGotica>(ventana), 220, 20);
 			Assert.True(relleno.R > 150 && relleno.G < 80, relleno.ToString());
 		}
 		Assert.Equal("800x600", Ini.Leer(Archivo, "", "Resolucion", ""));
@@ -99,14 +99,14 @@ public class VentanaPrincipalPruebas : IDisposable
 		using (var ventana = new VentanaPrincipal())
 		{
 			((IButtonControl)ventana.AcceptButton).PerformClick();
-			Assert.Equal(1, Control<BarraGotica>(ventana).Value);
+			Assert.Equal(1, Hijo<BarraGotica>(ventana).Value);
 			Assert.Contains("Programa", ventana.Estado);
 			Assert.Equal("5", Ini.Leer(Archivo, "SydaVel", "Volumen", ""));
 		}
 		using (var ventana = new VentanaPrincipal("Falta"))
 		{
 			((IButtonControl)ventana.AcceptButton).PerformClick();
-			Assert.Equal(1, Control<BarraGotica>(ventana).Value);
+			Assert.Equal(1, Hijo<BarraGotica>(ventana).Value);
 			Assert.Contains("No existe " + Path.Combine(Application.StartupPath, "no-existe.sh"), ventana.Estado);
 		}
 	}
