@@ -272,7 +272,7 @@ namespace SydaVel
                     new PointF(5, 5), new PointF(2, 9), new PointF(-3, 30) });
                 using (LinearGradientBrush metal = new LinearGradientBrush(
                            new RectangleF(-11, -11, 41, 41),
-                           Color.FromArgb(214, 202, 202), Color.FromArgb(40, 30, 32), 45f))
+                           Estilo.MetalClaro, Color.FromArgb(40, 30, 32), 45f))
                 using (Pen contorno = new Pen(Color.FromArgb(230, 0, 0, 0), 1.2f))
                 using (Pen filete = new Pen(Color.FromArgb(170, 255, 50, 50), 1))
                 {
@@ -484,7 +484,7 @@ namespace SydaVel
             RectangleF texto = new RectangleF(0, _apretado ? 1 : 0, Width, Height);
             using (StringFormat formato = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             using (SolidBrush sombra = new SolidBrush(Color.FromArgb(190, 0, 0, 0)))
-            using (SolidBrush cara = new SolidBrush(Enabled ? Estilo.Texto : Color.FromArgb(130, 120, 120)))
+            using (SolidBrush cara = new SolidBrush(Enabled ? Estilo.Texto : Estilo.TextoSuave))
             {
                 // The shadow is drawn first, offset 1 right and 1.5 down, so the face text covers
                 // most of it.
