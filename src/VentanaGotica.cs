@@ -322,16 +322,15 @@ namespace SydaVel
             float brillo, float color)
         {
             // Matriz de color que combina saturación y brillo en una sola pasada.
-            float sat = color, bri = brillo;
             // Each output channel is brillo × (color × its own input + (1 − color) × luminance),
             // with weights 0.3086, 0.6094 and 0.0820 for red, green and blue. color 1 with brillo
             // 1 gives the identity, and color 0 gives gray. In the disabled state (0.55, 0.12),
             // red keeps (0.3086×0.88+0.12)×0.55 ≈ 0.215 of itself. Alpha passes through unchanged.
             ColorMatrix cm = new ColorMatrix(new float[][]
             {
-                new float[] { (0.3086f * (1 - sat) + sat) * bri, 0.3086f * (1 - sat) * bri, 0.3086f * (1 - sat) * bri, 0, 0 },
-                new float[] { 0.6094f * (1 - sat) * bri, (0.6094f * (1 - sat) + sat) * bri, 0.6094f * (1 - sat) * bri, 0, 0 },
-                new float[] { 0.0820f * (1 - sat) * bri, 0.0820f * (1 - sat) * bri, (0.0820f * (1 - sat) + sat) * bri, 0, 0 },
+                new float[] { (0.3086f * (1 - color) + color) * brillo, 0.3086f * (1 - color) * brillo, 0.3086f * (1 - color) * brillo, 0, 0 },
+                new float[] { 0.6094f * (1 - color) * brillo, (0.6094f * (1 - color) + color) * brillo, 0.6094f * (1 - color) * brillo, 0, 0 },
+                new float[] { 0.0820f * (1 - color) * brillo, 0.0820f * (1 - color) * brillo, (0.0820f * (1 - color) + color) * brillo, 0, 0 },
                 new float[] { 0, 0, 0, 1, 0 },
                 new float[] { 0, 0, 0, 0, 1 }
             });
@@ -339,8 +338,8 @@ namespace SydaVel
             {
                 atributos.SetColorMatrix(cm);
                 // These modes stay set on g after this method returns.
-                g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                g.PixelOffsetMode = PixelOffsetMode.HighQuality;
                 // This DrawImage overload expects upper-left, upper-right and lower-left in that
                 // order. The fourth corner is implied.
                 PointF[] paralelogramo = {
